@@ -64,13 +64,16 @@ public static class Program
         space.Text = Text("Press space to start").gameObject;
         space.Score2Label = label2.gameObject;
         space.Score2Text = snake2.txt.gameObject;
+        var food = Cell("food", 0, 0, "food", true);
+        var wall = Cell("wall", 0, 0, "kill_trigger", true);
+        var tail = Cell("tail", 0, 0, "kill_trigger", true);
         foreach(dynamic snake in new object[] { snake1, snake2 })
         {
             snake.MoveTime = 1f;
             snake.WallCountIncreaseInterval = 3;
-            snake.FoodPrefab = Cell("food", 0, 0, "food", true);
-            snake.WallPrefab = Cell("wall", 0, 0, "kill_trigger", true);
-            snake.tailPrefab = Cell("tail", 0, 0, "kill_trigger", true);
+            snake.FoodPrefab = food;
+            snake.WallPrefab = wall;
+            snake.tailPrefab = tail;
             snake.borderTop = top;
             snake.borderBottom = bottom;
             snake.borderLeft = left;
