@@ -32,8 +32,8 @@ public static class Program
     // A line is a button's number, or the keys down in this frame.
     public static void Step(string line)
     {
-        var buttons = Active().Select(o => o.GetComponent<Button>()).Where(b => b != null).ToList();
-        if(int.TryParse(line, out int n) && n >= 1 && n <= buttons.Count)
+        var buttons = Buttons();
+        if(int.TryParse(line, out int n) && n >= 1 && n <= buttons.Length)
             buttons[n - 1].onClick.Invoke();
         Engine.Frame(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
     }
@@ -126,13 +126,18 @@ public static class Program
         return Engine.objects.Where(o => o.activeInHierarchy).ToArray();
     }
 
+    static Button[] Buttons()
+    {
+        return Active().Select(o => o.GetComponent<Button>()).Where(b => b != null).ToArray();
+    }
+
     // The numbered buttons, or the board; then each Text, a label beside its value.
     public static string Screen()
     {
         var screen = "";
-        var buttons = Active().Where(o => o.GetComponent<Button>() != null).ToList();
-        for(int i = 0; i < buttons.Count; i++)
-            screen += (i + 1) + ") " + buttons[i].name + "\n";
+        var buttons = Buttons();
+        for(int i = 0; i < buttons.Length; i++)
+            screen += (i + 1) + ") " + buttons[i].gameObject.name + "\n";
         if(Engine.scene == "GameScene")
         {
             var board = Enumerable.Range(0, Height).Select(y => new char[Width]).ToArray();
