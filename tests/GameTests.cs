@@ -114,6 +114,33 @@ public class GameTests
         Assert.Equal((18, 3), (All("tail")[0].transform.position.x, All("tail")[0].transform.position.y));
     }
 
+    // Both heads and the food are in a row of four cells where all walls fall: a wall must take the free cells.
+    [Theory]
+    [InlineData("head")]
+    [InlineData("head_player2")]
+    public void WallsMissTheFoodAndTheHeads(string eater)
+    {
+        Play("2");
+        Put("head_player2", 2, 10);
+        var low = new GameObject("low").transform;
+        low.position = new Vector3(0, 9);
+        var high = new GameObject("high").transform;
+        high.position = new Vector3(6, 12);
+        foreach(dynamic snake in new object[] { GameObject.Find("head").GetComponent<Snake>(), GameObject.Find("head_player2").GetComponent<Snake_player2>() })
+        {
+            snake.borderLeft = snake.borderBottom = low;
+            snake.borderRight = snake.borderTop = high;
+        }
+        for(int n = 0; n < 6; n++)
+        {
+            Put("food", At(eater).Item1, 10);
+            Program.Step("");
+            var taken = new[] { At("food"), At("head"), At("head_player2") };
+            Assert.DoesNotContain(All("wall"), w => taken.Contains((w.transform.position.x, w.transform.position.y)));
+        }
+        Assert.True(All("wall").Length >= 9);
+    }
+
     [Theory]
     [InlineData("1", 0, 1)]
     [InlineData("1", 5, 5)]

@@ -18,6 +18,7 @@ public class Snake : MonoBehaviour
     private int food_count = 0;
     public int WallCountIncreaseInterval;
     private int wall_count = 0;
+    private GameObject food;
     public GameObject WallPrefab;
     public GameObject FoodPrefab;
     public Text txt;
@@ -102,6 +103,12 @@ public class Snake : MonoBehaviour
             int x1 = (int)Random.Range(borderLeft.position.x + 1, borderRight.position.x - 1);
             int y1 = (int)Random.Range(borderBottom.position.y + 1, borderTop.position.y - 1);
 
+            if(FoodOrHeadAt(x1, y1))
+            {
+                i--;
+                continue;
+            }
+
             Instantiate(WallPrefab, 
                         new Vector2(x1, y1), 
                         Quaternion.identity);
@@ -138,9 +145,9 @@ public class Snake : MonoBehaviour
 
         if(CanSpawn)
         {
-            Instantiate(FoodPrefab, 
-                        new Vector2(x, y), 
-                        Quaternion.identity);
+            food = (GameObject)Instantiate(FoodPrefab, 
+                                           new Vector2(x, y), 
+                                           Quaternion.identity);
         }
         else
             SpawnFood();
@@ -183,6 +190,14 @@ public class Snake : MonoBehaviour
             CancelInvoke("Move");
             SceneManager.LoadScene("EndScene");
         }
+    }
+
+    // No wall may cover the food or a head.
+    public bool FoodOrHeadAt(int x, int y)
+    {
+        Vector2 cell = new Vector2(x, y);
+        return cell == (Vector2)food.transform.position || cell == (Vector2)transform.position
+            || (Player2 != null && cell == (Vector2)Player2.transform.position);
     }
 
     public void FoodEaten(Collider2D coll)

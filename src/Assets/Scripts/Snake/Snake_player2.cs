@@ -99,6 +99,12 @@ public class Snake_player2 : MonoBehaviour
             int x1 = (int)Random.Range(borderLeft.position.x + 1, borderRight.position.x - 1);
             int y1 = (int)Random.Range(borderBottom.position.y + 1, borderTop.position.y - 1);
 
+            if(snake.FoodOrHeadAt(x1, y1))
+            {
+                i--;
+                continue;
+            }
+
             Instantiate(WallPrefab, 
                         new Vector2(x1, y1), 
                         Quaternion.identity);
