@@ -18,8 +18,8 @@ public class ShowScore : MonoBehaviour
             player2wins.SetActive(false);
             draw.SetActive(false);
 
-            (score).GetComponent<Text>().text = PlayerPrefs.GetInt("score1").ToString();
-            (highscore).GetComponent<Text>().text = PlayerPrefs.GetInt("highscore").ToString();
+            score.text = PlayerPrefs.GetInt("score1").ToString();
+            highscore.text = PlayerPrefs.GetInt("highscore").ToString();
         }
         else
         {

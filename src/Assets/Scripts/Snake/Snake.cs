@@ -207,7 +207,7 @@ public class Snake : MonoBehaviour
 
     public void SetScore(int Score)
     {
-        (txt).GetComponent<Text>().text = Score.ToString();
+        txt.text = Score.ToString();
     }
 
     public int RequestScore()

@@ -44,8 +44,7 @@ public class Snake_player2 : MonoBehaviour
 
     void Awake()
     {
-        GameObject go = GameObject.Find("head");
-        snake = go.GetComponent<Snake>();
+        snake = GameObject.Find("head").GetComponent<Snake>();
     }
 
     public void StartMoving()
@@ -175,7 +174,7 @@ public class Snake_player2 : MonoBehaviour
 
     public void SetScore(int Score)
     {
-        (txt).GetComponent<Text>().text = Score.ToString();
+        txt.text = Score.ToString();
     }
 
     public int RequestCoordsX(int index)
